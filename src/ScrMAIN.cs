@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using System.Runtime.Serialization.Formatters.Binary;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class ScrMAIN : MonoBehaviour{

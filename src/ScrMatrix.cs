@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using System.Runtime.Serialization.Formatters.Binary;
-using Boo.Lang;
-using UnityScript.Lang;
+using System.Collections.Generic;
 
 [System.Serializable]
 public enum EaseType{None,In,Out,InOut}
@@ -237,12 +235,12 @@ public class SUBMESH    {
 		int j;
 		int n;
 		MeshTopology theTop = default(MeshTopology);
-		UnityScript.Lang.Array arr = new UnityScript.Lang.Array();
+		List<int> arr = new List<int>();
 		switch (sub) {
 			case 0:
 				theTop=MeshTopology.Points;
 				for (i = 0; i < (s.MAIN.WIDTH*s.MAIN.HEIGHT); i++) {
-					arr.Push(i);
+					arr.Add(i);
 				}
 			break;
 			// Lines topology pairs consecutive indices, so a row gives segments 0-1, 2-3 and so
@@ -252,7 +250,7 @@ public class SUBMESH    {
 				theTop=MeshTopology.Lines;
 				for (n = 0; n < s.MAIN.HEIGHT; n++) {
 					for (j = 0; j < (s.MAIN.WIDTH); j++) {
-						arr.Push(s.GetIndex(j, n));
+						arr.Add(s.GetIndex(j, n));
 					}
 				}
 			break;
@@ -262,7 +260,7 @@ public class SUBMESH    {
 					// Starting at 1 and stopping before the last point pairs 1-2, 3-4 and so on.
 					// This fills the gaps H1 leaves, and together they make full lines.
 					for (j = 1; j < (s.MAIN.WIDTH-1); j++) {//width
-						arr.Push(s.GetIndex(j, n));
+						arr.Add(s.GetIndex(j, n));
 					}
 				}
 			break;
@@ -271,7 +269,7 @@ public class SUBMESH    {
 				// The same pairing runs down each column, so HEIGHT must be even.
 				for (j = 0; j < (s.MAIN.WIDTH); j++) {
 					for (n = 0; n < s.MAIN.HEIGHT; n++) {
-						arr.Push(s.GetIndex(j, n));
+						arr.Add(s.GetIndex(j, n));
 					}
 				}
 			break;
@@ -279,12 +277,12 @@ public class SUBMESH    {
 				theTop=MeshTopology.Lines;
 				for (j = 0; j < (s.MAIN.WIDTH); j++) {
 					for (n = 1; n < (s.MAIN.HEIGHT-1); n++) {
-						arr.Push(s.GetIndex(j, n));
+						arr.Add(s.GetIndex(j, n));
 					}
 				}
 			break;
 		}
-		int[] indices = (int[])arr.ToBuiltin(typeof(int));
+		int[] indices = arr.ToArray();
 		theMesh.mesh.SetIndices(indices, theTop, sub);
 	}
 
