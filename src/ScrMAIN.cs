@@ -117,7 +117,4 @@ public class ScrMAIN : MonoBehaviour{
 			}
 		}		
 	}
-
-	public virtual void  Main (){
-	}
 }

@@ -100,9 +100,6 @@ public class ScrMatrix : MonoBehaviour{
 		}
 		GL.End();
 	}
-
-	public virtual void  Main (){
-	}
 }
 
 [System.Serializable]
