@@ -35,7 +35,7 @@ public class ScrMAIN : MonoBehaviour{
 		INPUT = (ScrInput)gameObject.GetComponent(typeof(ScrInput));
 		MATRIX = (ScrMatrix)GameObject.Find("MATRIX").GetComponent(typeof(ScrMatrix));
 		AUDIO = (ScrAudio)GameObject.Find("AUDIO").GetComponent(typeof(ScrAudio));
-		GameObject cube = (GameObject)GameObject.Find("geo_Cube");
+		GameObject cube = GameObject.Find("geo_Cube");
 		if(cube)cube.transform.localScale=new Vector3(WIDTH,HEIGHT,DEPTH);
 		Application.runInBackground = true;
 	}

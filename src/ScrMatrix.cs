@@ -23,7 +23,7 @@ public class ScrMatrix : MonoBehaviour{
 	public void  Start (){
 		print (".....START "+name);
 		// Indexed [x,y]. Positions are centred, so with WIDTH 48, x runs from -24 to 23.
-		vertices = (VERTEX[,])System.Array.CreateInstance(typeof(VERTEX), new int[]{MAIN.WIDTH,MAIN.HEIGHT});
+		vertices = new VERTEX[MAIN.WIDTH,MAIN.HEIGHT];
 		for (int i = 0; i < MAIN.HEIGHT; i++) {
 			for (int j = 0; j < MAIN.WIDTH; j++) {
 				float offsetX = j - MAIN.WIDTH * 0.5f;
@@ -182,7 +182,7 @@ public class MESH    {
 		colors = new Color32[(s.MAIN.WIDTH*s.MAIN.HEIGHT)];
 		for (int i = 0; i < colors.Length; i++) {
 			// Red stays fixed. Only alpha changes, and it is set from brightness every frame.
-			colors[i] = (Color32)new Color32(255, 0, 0, 0);
+			colors[i] = new Color32(255, 0, 0, 0);
 		}
 		mesh.colors32 = colors;
 		mesh.subMeshCount = 5;
@@ -197,13 +197,12 @@ public class MESH    {
 	}
 
 	public virtual void  Update (){
-		int n = 0;
-		for ( n = 0; n < (s.MAIN.WIDTH*s.MAIN.HEIGHT); n++) {
-			v3[n] = s.GetPosition((int)(n));
+		for (int n = 0; n < (s.MAIN.WIDTH*s.MAIN.HEIGHT); n++) {
+			v3[n] = s.GetPosition(n);
 		}
-		for ( n = 0; n < (s.MAIN.WIDTH*s.MAIN.HEIGHT); n++) {
+		for (int n = 0; n < (s.MAIN.WIDTH*s.MAIN.HEIGHT); n++) {
 			// Brightness 0.5 gives alpha 127.
-			colors[n].a = (byte)(s.GetBrightness((int)(n))*255);
+			colors[n].a = (byte)(s.GetBrightness(n)*255);
 		}
 		mesh.vertices = v3;
 		mesh.colors32 = colors;
