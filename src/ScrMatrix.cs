@@ -173,7 +173,7 @@ public class MESH    {
 		renderer.receiveShadows=false;
 		mesh = meshFilter.mesh;
 		// Slot order matches SubType and the submesh index: points first, then H1, H2, V1, V2.
-		renderer.materials = new Material[5] {s.MAIN.pointMaterial, s.MAIN.lineMaterial, s.MAIN.lineMaterial, s.MAIN.lineMaterial, s.MAIN.lineMaterial};
+		renderer.materials = new Material[(int)SubType.Count] {s.MAIN.pointMaterial, s.MAIN.lineMaterial, s.MAIN.lineMaterial, s.MAIN.lineMaterial, s.MAIN.lineMaterial};
 		v3 = new Vector3[(s.MAIN.WIDTH*s.MAIN.HEIGHT)];
 		for (int i = 0; i < v3.Length; i++) {
 			v3[i] = Vector3.zero;
@@ -185,9 +185,9 @@ public class MESH    {
 			colors[i] = new Color32(255, 0, 0, 0);
 		}
 		mesh.colors32 = colors;
-		mesh.subMeshCount = 5;
-		subMeshes=new SUBMESH[5];
-		for (int n = 0; n < 5; n++) {
+		mesh.subMeshCount = (int)SubType.Count;
+		subMeshes=new SUBMESH[(int)SubType.Count];
+		for (int n = 0; n < (int)SubType.Count; n++) {
 			subMeshes[n]=new SUBMESH(scr,this,(SubType)n);
 		}
 	}
